@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.Advertisements;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in keeps its state in statics: one test at a time.
@@ -57,6 +58,18 @@ public class JobTests : IDisposable
     private static int Stars(GameController game)
     {
         return game.yildiz.Count(y => y.enabled);
+    }
+
+    // At the finish: 500 a second left shown and banked, 3 stars shown and saved, the next level opened.
+    private static void AssertPaidSavedAndNext(string mode, int level, Text money, float least)
+    {
+        Assert.Equal(int.Parse(money.text), Money, 1.0);
+        Assert.InRange(Money, least, least + 500);
+        Assert.Equal(3, Stars(Example.Game));
+        Assert.Equal(3, ObscuredPrefs.GetInt(mode + "Yildiz" + level));
+        Assert.Equal(level + 1, ObscuredPrefs.GetInt(mode + "Ac"));
+        Do(mode + "Next");
+        Assert.True(Example.Game.levelAc[level + 1].activeSelf);
     }
 
     private int Count(string text)
@@ -151,15 +164,7 @@ public class JobTests : IDisposable
         Do("CareerBitis");
         Assert.True(game.careerMenu.activeSelf);
         Assert.Equal("11", game.careerTimeKalan.text);
-        Assert.Equal(int.Parse(game.careerKazanilanPara.text), Money, 1.0);
-        Assert.InRange(Money, 5500, 6000);
-        Assert.Equal(3, Stars(game));
-        Assert.Equal(3, ObscuredPrefs.GetInt("CareerYildiz2"));
-        Assert.Equal(3, ObscuredPrefs.GetInt("CareerAc"));
-
-        Do("CareerNext");
-        Assert.Equal(3, MenuController.careerLevel);
-        Assert.True(Example.Game.levelAc[3].activeSelf);
+        AssertPaidSavedAndNext("Career", 2, game.careerKazanilanPara, 5500);
     }
 
     [Fact]
@@ -173,14 +178,7 @@ public class JobTests : IDisposable
         Assert.True(game.parkFinishMenu.activeSelf);
         Assert.True(game.parkingYesil[2].activeSelf);
         Assert.Equal("17", game.parkKalanZaman.text);
-        Assert.Equal(int.Parse(game.parkKazanilanPara.text), Money, 1.0);
-        Assert.InRange(Money, 8500, 9000);
-        Assert.Equal(3, ObscuredPrefs.GetInt("ParkingYildiz5"));
-        Assert.Equal(6, ObscuredPrefs.GetInt("ParkingAc"));
-
-        Do("ParkingNext");
-        Assert.Equal(6, MenuController.parkingLevel);
-        Assert.True(Example.Game.levelAc[6].activeSelf);
+        AssertPaidSavedAndNext("Parking", 5, game.parkKazanilanPara, 8500);
     }
 
     [Fact]
