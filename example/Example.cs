@@ -64,7 +64,8 @@ public static class Example
             }
             else if (words[0] == "wait")
             {
-                for (var frame = 0; frame < (int)Math.Round(float.Parse(words[1]) * 50); frame++)
+                var frames = (int)Math.Round(float.Parse(words[1]) * 50);
+                for (var frame = 0; frame < frames; frame++)
                 {
                     Engine.Frame(0.02f);
                 }
@@ -77,9 +78,10 @@ public static class Example
             }
             else if (words[0] == "wheels")
             {
+                var inside = int.Parse(words[1]);
                 for (var wheel = 0; wheel < 4; wheel++)
                 {
-                    GameController.hepsineGirdi[wheel] = wheel < int.Parse(words[1]) ? 1 : 0;
+                    GameController.hepsineGirdi[wheel] = wheel < inside ? 1 : 0;
                 }
             }
             else if (typeof(GameController).GetMethod(words[0], buttons) is MethodInfo method)
