@@ -44,6 +44,7 @@ public class GameController : MonoBehaviour
     public float timePara;
     public float driftPara;
     public float eklenenDriftPara;
+    private float odenenDriftPara;
     public float checkPara;
     public Image asrAcikKapali, absAcikKapali;
 
@@ -358,7 +359,8 @@ public class GameController : MonoBehaviour
 
         reklamGosterText.enabled = false;
 
-        ObscuredPrefs.SetInt("CareerAc", MenuController.careerLevel + 1);
+        ObscuredPrefs.SetInt("CareerAc",
+            Mathf.Max(ObscuredPrefs.GetInt("CareerAc"), MenuController.careerLevel + 1));
         careerMenu.SetActive(true);
 
         careerTimeKalan.text = String.Empty + (int)(careerTime);
@@ -466,7 +468,8 @@ public class GameController : MonoBehaviour
 
                     ObscuredPrefs.SetFloat("ToplamPara", ObscuredPrefs.GetFloat("ToplamPara") + para);
 
-                    ObscuredPrefs.SetInt("ParkingAc", MenuController.parkingLevel + 1);
+                    ObscuredPrefs.SetInt("ParkingAc",
+                        Mathf.Max(ObscuredPrefs.GetInt("ParkingAc"), MenuController.parkingLevel + 1));
 
                     if (parkKalanTimer >= 5)
                     {
@@ -668,7 +671,8 @@ public class GameController : MonoBehaviour
         }
         else if (modeSec == "Drift")
         {
-            eklenenDriftPara = driftPara - eklenenDriftPara;
+            eklenenDriftPara = driftPara - odenenDriftPara;
+            odenenDriftPara = driftPara;
             ObscuredPrefs.SetFloat("ToplamPara", ObscuredPrefs.GetFloat("ToplamPara") + (2 * eklenenDriftPara));
         }
 

@@ -286,6 +286,11 @@ namespace UnityEngine
         {
             return Math.Abs(f);
         }
+
+        public static int Max(int a, int b)
+        {
+            return Math.Max(a, b);
+        }
     }
 
     public struct Vector3

@@ -60,7 +60,8 @@ public class JobTests : IDisposable
         return game.yildiz.Count(y => y.enabled);
     }
 
-    // At the finish: 500 a second left shown and banked, 3 stars shown and saved, the next level opened.
+    // At the finish: 500 a second left shown and banked, 3 stars shown and saved, the next level opened,
+    // and finishing an earlier level again does not close it.
     private static void AssertPaidSavedAndNext(string mode, int level, Text money, float least)
     {
         Assert.Equal(int.Parse(money.text), Money, 1.0);
@@ -70,6 +71,9 @@ public class JobTests : IDisposable
         Assert.Equal(level + 1, ObscuredPrefs.GetInt(mode + "Ac"));
         Do(mode + "Next");
         Assert.True(Example.Game.levelAc[level + 1].activeSelf);
+        Play(mode);
+        Do("wait 2.4", mode == "Career" ? "CareerBitis" : "wheels 4", "wait 2.1");
+        Assert.Equal(level + 1, ObscuredPrefs.GetInt(mode + "Ac"));
     }
 
     private int Count(string text)
@@ -148,6 +152,8 @@ public class JobTests : IDisposable
         Do("PauseMenu");
         Assert.Equal(102, Money);
         Assert.Equal(51, game.eklenenDriftPara);
+        Do("ResumeMenu", "PauseMenu", "ResumeMenu", "PauseMenu");
+        Assert.Equal(102, Money);
     }
 
     [Fact]
