@@ -14,7 +14,7 @@ public class GameController : MonoBehaviour
     public Transform[] driftCars;
     private Transform driftcar;
 
-    //araba üretme noktasý
+    //araba üretme noktası
     public Transform[] arabaUretmeNoktasi;
 
     public GameObject tilt;
@@ -104,7 +104,7 @@ public class GameController : MonoBehaviour
             modeSec = "Traffic";
         }
 
-        // Traffic ise traffic araçlarý açýk free ise kapalý
+        // Traffic ise traffic araçları açık free ise kapalı
         if (modeSec == "Free")
         {
             var rnd = Random.Range(0, 8);
@@ -128,9 +128,9 @@ public class GameController : MonoBehaviour
         }
         else if (modeSec == "Career")
         {
-            //Careerdeki seçilen level açýlýr.
+            //Careerdeki seçilen level açılır.
             levelAc[MenuController.careerLevel].SetActive(true);
-            //Bitiþ noktasý
+            //Bitiş noktası
             careerHedef = GameObject.Find("CareerFinishNokta").transform;
 
             reklamGosterText.enabled = true;
@@ -152,9 +152,9 @@ public class GameController : MonoBehaviour
         }
         else if (modeSec == "Parking")
         {
-            //parking lvl açýlýr.
+            //parking lvl açılır.
             levelAc[MenuController.parkingLevel].SetActive(true);
-            //Parking Timer Baþlatýlýyor
+            //Parking Timer Başlatılıyor
             parkKalanTimer = 20;
 
             hepsineGirdi[0] = 0;
@@ -659,7 +659,7 @@ public class GameController : MonoBehaviour
         }
     }
 
-    //pause butonlarý
+    //pause butonları
 
     public void PauseMenu()
     {
