@@ -460,13 +460,12 @@ public class GameController : MonoBehaviour
                 {
                     parkFinishMenu.SetActive(true);
 
-                    float para = parkKalanTimer * 500;
-                    eklenecekPara = para;
+                    eklenecekPara = parkKalanTimer * 500;
 
                     parkKalanZaman.text = String.Empty + (int)parkKalanTimer;
-                    parkKazanilanPara.text = String.Empty + (int)para;
+                    parkKazanilanPara.text = String.Empty + (int)eklenecekPara;
 
-                    ObscuredPrefs.SetFloat("ToplamPara", ObscuredPrefs.GetFloat("ToplamPara") + para);
+                    ObscuredPrefs.SetFloat("ToplamPara", ObscuredPrefs.GetFloat("ToplamPara") + eklenecekPara);
 
                     ObscuredPrefs.SetInt("ParkingAc",
                         Mathf.Max(ObscuredPrefs.GetInt("ParkingAc"), MenuController.parkingLevel + 1));
