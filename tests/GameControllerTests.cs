@@ -13,12 +13,12 @@ using Xunit;
 
 // Each test runs GameController as the example runs it, with typed commands, in a folder of its own
 // so that nothing is saved yet.
-public class JobTests : IDisposable
+public class GameControllerTests : IDisposable
 {
     private readonly string folder = Directory.CreateTempSubdirectory().FullName;
     private readonly StringWriter printed = new StringWriter();
 
-    public JobTests()
+    public GameControllerTests()
     {
         Directory.SetCurrentDirectory(folder);
         Console.SetOut(printed);
@@ -82,7 +82,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job1_FreeTrafficAndDriftDriveAtOnce()
+    public void FreeTrafficAndDriftDriveAtOnce()
     {
         var game = Play("Free", "2");
         Assert.Equal("cars[2](Clone)", Car.name);
@@ -105,7 +105,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job1_CareerAndParkingCountDownBeforeTheCarMayDrive()
+    public void CareerAndParkingCountDownBeforeTheCarMayDrive()
     {
         var game = Play("Career", "0", "7");
         Assert.True(game.levelAc[7].activeSelf);
@@ -133,7 +133,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job2_FreeRideMoneyIsBankedTwiceOnPause()
+    public void FreeRideMoneyIsBankedTwiceOnPause()
     {
         var game = Play("Traffic");
         Do("wait 3", "PauseMenu");
@@ -142,7 +142,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job3_DriftScoreRisesOnlyWhileSlidingAndIsBankedOnPause()
+    public void DriftScoreRisesOnlyWhileSlidingAndIsBankedOnPause()
     {
         var game = Play("Drift");
         Do("slide 4", "wait 1");
@@ -157,7 +157,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job4_CareerRaceCountsDownAndPaysAtTheFinish()
+    public void CareerRaceCountsDownAndPaysAtTheFinish()
     {
         var game = Play("Career", "0", "2");
         Do("wait 2.4", "wait 21.5");
@@ -174,7 +174,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job5_ParkingLightsComeOnAndTheFinishPays()
+    public void ParkingLightsComeOnAndTheFinishPays()
     {
         var game = Play("Parking", "0", "5");
         Do("wait 2.4", "wheels 4", "wait 1.1");
@@ -188,7 +188,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job6_InterstitialAdIsAnnouncedAndShownAgainAndAgain()
+    public void InterstitialAdIsAnnouncedAndShownAgainAndAgain()
     {
         var game = Play("Free");
         Assert.Equal(1, Count("interstitial ad loaded"));
@@ -206,7 +206,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job7_RewardedVideoBanksTheMoneyAgainAndGivesAGift()
+    public void RewardedVideoBanksTheMoneyAgainAndGivesAGift()
     {
         var game = Play("Free");
         Do("wait 3", "CarpiMoney");
@@ -220,7 +220,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job8_SettingsToggleAndComeBackAtTheNextStart()
+    public void SettingsToggleAndComeBackAtTheNextStart()
     {
         var game = Play("Traffic");
         Assert.Equal(0.4f, AudioListener.volume);
@@ -242,7 +242,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job9_ControlSchemeIsShownColouredAndSaved()
+    public void ControlSchemeIsShownColouredAndSaved()
     {
         Play("Traffic");
         Do("OynamaSekliSec 2");
@@ -261,7 +261,7 @@ public class JobTests : IDisposable
     }
 
     [Fact]
-    public void Job10_PauseStopsTimeAndSoundUntilResumedRestartedOrLeft()
+    public void PauseStopsTimeAndSoundUntilResumedRestartedOrLeft()
     {
         var game = Play("Parking");
         Do("wait 3", "PauseMenu");
